@@ -128,7 +128,7 @@ public class BodyController : MonoBehaviour
         {
             UpdateOnLegs();
         }
-        else
+        else if (!CheckForLegs())
         {
             UpdateLegsLess();
         }
