@@ -19,6 +19,11 @@ public class CameraBounds : MonoBehaviour
         cameraTrigger = GetComponent<BoxCollider2D>();
     }
 
+    void Start()
+    {
+        RefreshBounds();
+    }
+
     private void RefreshBounds()
     {
         // Resize the trigger to match the camera view
