@@ -53,6 +53,8 @@ namespace UnityEngine
         const float Gravity = -9.81f, ContactGap = 0.01f;
 
         static HashSet<(BoxCollider2D, BoxCollider2D)> touching = new HashSet<(BoxCollider2D, BoxCollider2D)>();
+        // Boxes pushed apart in this step touched, wherever they move after.
+        static readonly HashSet<(BoxCollider2D, BoxCollider2D)> pushed = new HashSet<(BoxCollider2D, BoxCollider2D)>();
 
         internal static List<BoxCollider2D> Boxes() =>
             Host.Live().SelectMany(g => g.components).OfType<BoxCollider2D>().Where(b => b.enabled).ToList();
@@ -86,6 +88,8 @@ namespace UnityEngine
                     float overlapX = Math.Min(a.max.x - b.min.x, b.max.x - a.min.x);
                     float overlapY = Math.Min(a.max.y - b.min.y, b.max.y - a.min.y);
                     if (overlapX <= 1e-4f || overlapY <= 1e-4f) continue;
+                    pushed.Add((own, other));
+                    pushed.Add((other, own));
                     // Out along the shallower axis, losing the velocity that pointed in.
                     if (overlapX < overlapY)
                     {
@@ -119,8 +123,9 @@ namespace UnityEngine
                     Rigidbody2D ra = boxes[i].attachedRigidbody, rb = boxes[j].attachedRigidbody;
                     if ((ra is null && rb is null) || ReferenceEquals(ra, rb)) continue;
                     Bounds a = boxes[i].bounds, b = boxes[j].bounds;
-                    if (Gap(a, b, 0) <= ContactGap && Gap(a, b, 1) <= ContactGap) now.Add((boxes[i], boxes[j]));
+                    if ((Gap(a, b, 0) <= ContactGap && Gap(a, b, 1) <= ContactGap) || pushed.Contains((boxes[i], boxes[j]))) now.Add((boxes[i], boxes[j]));
                 }
+            pushed.Clear();
             foreach (var pair in now.Where(p => !touching.Contains(p)).ToList()) Message(pair, "Enter");
             foreach (var pair in touching.Where(p => !now.Contains(p)).ToList()) Message(pair, "Exit");
             touching = now;
