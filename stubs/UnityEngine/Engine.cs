@@ -25,13 +25,10 @@ namespace UnityEngine
         public static bool GetKeyUp(KeyCode key) => !held.Contains(key) && previous.Contains(key);
     }
 
-    /// <summary>The keys in use, and joystick buttons, in the engine's order.</summary>
+    /// <summary>The keys in use and the joystick buttons, in the engine's order.</summary>
     public enum KeyCode
     {
-        None, Backspace, Tab, Return, Escape, Space,
-        Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        UpArrow, DownArrow, RightArrow, LeftArrow, RightShift, LeftShift, RightControl, LeftControl,
+        None, Space, W, UpArrow,
         JoystickButton0, JoystickButton1, JoystickButton2, JoystickButton3, JoystickButton4,
         JoystickButton5, JoystickButton6, JoystickButton7, JoystickButton8, JoystickButton9,
         JoystickButton10, JoystickButton11, JoystickButton12, JoystickButton13, JoystickButton14,

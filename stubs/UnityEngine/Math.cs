@@ -42,8 +42,6 @@ namespace UnityEngine
 
         public Vector3(float x, float y, float z = 0f) { this.x = x; this.y = y; this.z = z; }
 
-        public static Vector3 zero => new Vector3(0f, 0f, 0f);
-
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
         {
             t = Mathf.Clamp01(t);
@@ -89,7 +87,7 @@ namespace UnityEngine
         public int value;
 
         // The built-in layers and the ones the game's scenes use.
-        static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "WorldChunk", "Player" };
+        static readonly string[] names = { "Default", "", "Ignore Raycast", "", "", "", "", "", "WorldChunk", "Player" };
 
         public static int NameToLayer(string layerName) => Array.IndexOf(names, layerName);
 
