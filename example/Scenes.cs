@@ -150,7 +150,7 @@ public static class Scenes
         Host.Set(go.AddComponent<PlayerInput>(), "axisEntries", new[] { axisEntry }, "keyEntries", keyEntries);
     }
 
-    /// <summary>Legs prefab: A/D (the Horizontal axis) walk, W jumps.</summary>
+    /// <summary>Legs prefab: the Horizontal axis walks, W jumps.</summary>
     public static GameObject Legs()
     {
         var go = Box("Legs", Vector2.zero, new Vector2(1f, 1f), typeof(Rigidbody2D), typeof(SpriteRenderer), typeof(Animator), typeof(LegsController), typeof(PlayerHealth));

@@ -41,8 +41,7 @@ namespace UnityEngine
         }
 
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
-        public static T[] FindObjectsOfType<T>() where T : Object =>
-            Host.Live().SelectMany(g => g.components).OfType<T>().ToArray();
+        public static T[] FindObjectsOfType<T>() where T : Object => Host.Live<T>().ToArray();
     }
 
     public sealed class GameObject : Object

@@ -57,7 +57,7 @@ namespace UnityEngine
         static readonly HashSet<(BoxCollider2D, BoxCollider2D)> pushed = new HashSet<(BoxCollider2D, BoxCollider2D)>();
 
         internal static List<BoxCollider2D> Boxes() =>
-            Host.Live().SelectMany(g => g.components).OfType<BoxCollider2D>().Where(b => b.enabled).ToList();
+            Host.Live<BoxCollider2D>().Where(b => b.enabled).ToList();
 
         static IEnumerable<BoxCollider2D> Solid(int layerMask) =>
             Boxes().Where(b => !b.isTrigger && (layerMask & (1 << b.gameObject.layer)) != 0);
@@ -68,7 +68,7 @@ namespace UnityEngine
         /// contact messages.</summary>
         internal static void Step(float dt)
         {
-            foreach (var body in Host.Live().SelectMany(g => g.components).OfType<Rigidbody2D>().ToList())
+            foreach (var body in Host.Live<Rigidbody2D>())
             {
                 if (body.bodyType == RigidbodyType2D.Static) continue;
                 if (body.bodyType == RigidbodyType2D.Dynamic) body.velocity.y += Gravity * body.gravityScale * dt;
