@@ -29,9 +29,9 @@ public class Actor : MonoBehaviour
 
     void OnCollisionExit2D(Collision2D coll)
     {
-        if (coll.gameObject.tag == "Platform")
+        if (coll.gameObject.tag == "Platform" && coll.gameObject == Ground)
         {
-            // Any platform exit clears Ground, even while another platform is still touched.
+            // Only leaving the platform held as Ground clears it, so stepping onto the next one keeps it.
             Ground = null;
         }
     }

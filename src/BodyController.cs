@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// A body that either rides legs as a child transform or moves freely on its own rigidbody. Inputs
-/// arrive through the setters and are used by one FixedUpdate.
+/// arrive through the setters and are used by the FixedUpdates until the next frame's axis event.
 /// </summary>
 public class BodyController : MonoBehaviour
 {
@@ -28,6 +28,7 @@ public class BodyController : MonoBehaviour
     private bool inputJumpDown;
     private bool inputFireDown;
     private float inputHorizontal;
+    private bool inputUsed;
 
     private float jumpAccumulator;
 
@@ -46,6 +47,7 @@ public class BodyController : MonoBehaviour
 
         inputHorizontal = 0.0f;
         inputFireDown = false;
+        inputUsed = false;
     }
 
     public void SetInputJump()
@@ -65,6 +67,7 @@ public class BodyController : MonoBehaviour
 
     public void SetInputAxis(AxisAction axisAction)
     {
+        if (inputUsed) ResetInput();
         inputHorizontal = axisAction.AxisValues.x;
     }
 
@@ -132,8 +135,11 @@ public class BodyController : MonoBehaviour
         {
             UpdateLegsLess();
         }
-        // Runs after the update so that input set between steps is used exactly once.
-        ResetInput();
+        // Presses are used by one step; held input stays for the frame's other steps and the next
+        // frame's axis event clears it.
+        inputJumpDown = false;
+        inputFireDown = false;
+        inputUsed = true;
     }
 
     void UpdateOnLegs()

@@ -47,5 +47,11 @@ public class EnemyAttack : StateMachineBehaviour
                 spriteRenderer.color = new Color(0f, 0.8f, 0f);
             }
         }
+        else
+        {
+            // A destroyed or cleared target ends the attack too.
+            enemy.GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f);
+            animator.SetBool(targetIsNearHash, false);
+        }
     }
 }

@@ -19,6 +19,7 @@ public class LegsController : MonoBehaviour {
   bool inputJump;
   bool inputJumpDown;
   float inputHorizontal;
+  bool inputUsed;
 
   /// <summary>
   /// A leg with no BodyController child counts as headless, which scales jump force.
@@ -32,12 +33,14 @@ public class LegsController : MonoBehaviour {
   public float headlessMultiplier;
 
   /// <summary>
-  /// Inputs are latched by events between physics steps and cleared after each FixedUpdate use.
+  /// Inputs are latched by events between physics steps; once a FixedUpdate has used them, the next
+  /// frame's axis event, which comes first and every frame, clears them.
   /// </summary>
   void ResetInput() {
     inputJump = false;
     inputJumpDown = false;
     inputHorizontal = 0;
+    inputUsed = false;
   }
 
   public void SetInputJump() {
@@ -49,6 +52,7 @@ public class LegsController : MonoBehaviour {
   }
 
   public void SetInputAxis(AxisAction axisAction) {
+    if (inputUsed) ResetInput();
     inputHorizontal = axisAction.AxisValues.x;
   }
 
@@ -100,8 +104,9 @@ public class LegsController : MonoBehaviour {
 
     rigidBody.velocity = velocity;
 
-    // Clears latched input so a missed event cannot repeat a jump or movement.
-    ResetInput();
+    // A press starts one jump; held input stays for the frame's other steps.
+    inputJumpDown = false;
+    inputUsed = true;
   }
 
   void CheckGrounded() {

@@ -4,8 +4,15 @@ using UnityEngine;
 public class PersistentMusic : MonoBehaviour {
   [SerializeField] AudioSource music;
 
+  static PersistentMusic instance;
+
   void Awake() {
-    // Survives scene reloads so music keeps playing across restarts.
+    // Survives scene reloads so music keeps playing across restarts; the copy a reload brings is dropped.
+    if (instance != null) {
+      Destroy(gameObject);
+      return;
+    }
+    instance = this;
     DontDestroyOnLoad(gameObject);
     music.Play();
   }

@@ -72,6 +72,8 @@ public class LevelTests : Play
     {
         Host.Start("Menu");
         var music = Object.FindObjectOfType<AudioSource>();
+        SceneManager.LoadScene("Menu");
+        Host.Frame();
         Click("Play 1");
         Host.Frames(5);
         var enemies = new HashSet<EnemyAI>();
@@ -83,7 +85,7 @@ public class LevelTests : Play
         }
         Assert.Equal(2, enemies.Count);
         Assert.NotNull(Legs);
-        Assert.Same(music, Object.FindObjectOfType<AudioSource>());
+        Assert.Same(music, Assert.Single(Object.FindObjectsOfType<AudioSource>()));
         Assert.True(music.isPlaying);
     }
 
@@ -108,6 +110,13 @@ public class LevelTests : Play
         Teleport(Legs, 12f);
         Run(5);
         Assert.Equal(new[] { "Idle", "Chase", "Attack", "Chase", "Idle" }, states);
+
+        Teleport(Legs, enemy.transform.position.x + 1.2f);
+        Run(3);
+        Object.Destroy(Legs.gameObject);
+        Run(5);
+        Assert.Equal(new[] { "Idle", "Chase", "Attack", "Chase", "Idle", "Chase", "Attack", "Chase", "Idle" }, states);
+        Assert.Equal(1f, enemy.GetComponent<SpriteRenderer>().color.g);
     }
 
     [Fact]

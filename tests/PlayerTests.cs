@@ -69,7 +69,18 @@ public class PlayerTests : Play
         Assert.True(tapped[0] > tapped[1] + 0.01f);
         Assert.Equal(fallingFrom, tapped[2]);
         Host.Hold(KeyCode.W);
-        Assert.True(Peak(legs, 40) > tapped[0] + 1f);
+        float held = Peak(legs, 40);
+        Assert.True(held > tapped[0] + 1f);
+
+        // Frames of two physics steps: what is held counts for both.
+        Host.FrameTime = 0.04f;
+        Host.Hold(Axis("Horizontal", 1f));
+        Host.Frames(20);
+        float x = legs.transform.position.x;
+        Host.Frames(5);
+        Assert.Equal(x + 1f, legs.transform.position.x, 2);
+        Host.Hold(KeyCode.W);
+        Assert.Equal(held, Peak(legs, 20), 1);
     }
 
     /// <summary>Legs on the ground, and a body dropped onto them, riding after a few frames.</summary>
@@ -142,6 +153,10 @@ public class PlayerTests : Play
         Host.Frame();
         Host.Hold();
         Assert.True(held > Peak(body, 40) + 1f);
+
+        Host.FrameTime = 0.04f;
+        Host.Hold(KeyCode.UpArrow);
+        Assert.Equal(held, Peak(body, 30), 1);
     }
 
     [Fact]
