@@ -23,8 +23,8 @@ public class Aries : MonoBehaviour
         // The sight box runs from this position to a corner sight units left and one unit down, so
         // targets to the right or above are never seen.
         Vector2 end = new Vector2(current.x - sight, current.y - 1);
-        Collider2D[] collider = Physics2D.OverlapAreaAll(current, end);
-        foreach(var c in collider)
+        Collider2D[] colliders = Physics2D.OverlapAreaAll(current, end);
+        foreach(var c in colliders)
         {
             if(c.GetComponent<LegsController>() != null)
             {

@@ -182,7 +182,7 @@ public class BodyController : MonoBehaviour
         return false;
     }
 
-    void CHeckJump()
+    void CheckJump()
     {
 
     }

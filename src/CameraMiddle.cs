@@ -21,35 +21,35 @@ public class CameraMiddle : MonoBehaviour
     /// </summary>
     private float GetCameraX()
     {
-        float x = float.PositiveInfinity;
-        float mx = float.NegativeInfinity;
+        float minX = float.PositiveInfinity;
+        float maxX = float.NegativeInfinity;
 
         for (int i = 0; i < legsControllers.Length; i++)
         {
-            if (legsControllers[i].transform.position.x > mx)
+            if (legsControllers[i].transform.position.x > maxX)
             {
-                mx = legsControllers[i].transform.position.x;
+                maxX = legsControllers[i].transform.position.x;
             }
-            if (legsControllers[i].transform.position.x < x)
+            if (legsControllers[i].transform.position.x < minX)
             {
-                x = legsControllers[i].transform.position.x;
+                minX = legsControllers[i].transform.position.x;
             }
         }
 
         for (int i = 0; i < bodyControllers.Length; i++)
         {
-             if (bodyControllers[i].transform.position.x > mx)
+             if (bodyControllers[i].transform.position.x > maxX)
              {
-                 mx = bodyControllers[i].transform.position.x;
+                 maxX = bodyControllers[i].transform.position.x;
              }
-             if (bodyControllers[i].transform.position.x < x)
+             if (bodyControllers[i].transform.position.x < minX)
              {
-                 x = bodyControllers[i].transform.position.x;
+                 minX = bodyControllers[i].transform.position.x;
              }
         }
 
         // Midpoint between the leftmost and rightmost x. Positions 2 and 10 give 6.
-        return x + (mx - x) * 0.5f;
+        return minX + (maxX - minX) * 0.5f;
     }
 
     void LateUpdate()

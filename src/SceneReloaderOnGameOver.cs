@@ -10,7 +10,7 @@ public class SceneReloaderOnGameOver : MonoBehaviour {
   /// Reloads the active scene by the name it had at Awake.
   /// </summary>
   string currentScene;
-  bool isRealoading;
+  bool isReloading;
 
   void Awake() {
     currentScene = SceneManager.GetActiveScene().name;
@@ -34,8 +34,8 @@ public class SceneReloaderOnGameOver : MonoBehaviour {
 
   void HealthOnValueChanged(float prev, float current) {
     // The flag stops a second reload when several players die before the load happens.
-    if (!isRealoading && current <= 0) {
-      isRealoading = true;
+    if (!isReloading && current <= 0) {
+      isReloading = true;
       SceneManager.LoadScene(currentScene);
     }
   }

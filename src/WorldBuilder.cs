@@ -121,8 +121,8 @@ public class WorldBuilder : MonoBehaviour {
     sizeTotal = Vector2.Scale(sizeTotal, direction);
 
     Vector2 lastPosition = currentChunk.transform.position;
-    Vector2 nextPostion = lastPosition + sizeTotal;
-    nextChunk.transform.position = nextPostion;
+    Vector2 nextPosition = lastPosition + sizeTotal;
+    nextChunk.transform.position = nextPosition;
 
     return nextChunk;
   }
