@@ -17,10 +17,7 @@ public class AxisAction : InputAction<Vector2>
     /// </summary>
     public override Vector2 ReadInput()
     {
-        float horizontal = Input.GetAxis(this.horizontal);
-        float vertical = Input.GetAxis(this.vertical);
-
-        AxisValues = new Vector2(horizontal, vertical);
+        AxisValues = new Vector2(Input.GetAxis(horizontal), Input.GetAxis(vertical));
         return AxisValues;
     }
 }

@@ -117,11 +117,10 @@ public class BodyController : MonoBehaviour
 
     private void ManageFlip()
     {
-        float horizontal = inputHorizontal;
         // A zero input keeps the last facing.
-        if (horizontal != 0)
+        if (inputHorizontal != 0)
         {
-            spriteRenderer.flipX = horizontal < 0.0f;
+            spriteRenderer.flipX = inputHorizontal < 0.0f;
         }
     }
 
@@ -242,8 +241,7 @@ public class BodyController : MonoBehaviour
             LegsController legsController = hit.collider.GetComponent<LegsController>();
             if(legsController != null)
             {
-                var body = legsController.GetComponent<Rigidbody2D>();
-                velocity.x += body.velocity.x;
+                velocity.x += legsController.GetComponent<Rigidbody2D>().velocity.x;
             }
         }
 

@@ -92,8 +92,7 @@ public class LegsController : MonoBehaviour {
       velocity.y = jumpAccumulator;
     }
 
-    var x = inputHorizontal;
-    velocity.x = x * Speed;
+    velocity.x = inputHorizontal * Speed;
     // Facing is kept when standing still instead of snapping back to the right.
     if (velocity.x != 0)
       spriteRenderer.flipX = velocity.x < 0;
