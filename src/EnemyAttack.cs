@@ -39,7 +39,7 @@ public class EnemyAttack : StateMachineBehaviour
             if (distance.magnitude > enemy.MinDist || distance.y > enemy.MaxStep)
             {
                 // White restores the normal tint; green marks the target as still near.
-                spriteRenderer.color = new Color(1f, 1f, 1f);
+                spriteRenderer.color = Color.white;
                 animator.SetBool(targetIsNearHash, false);
             }
             else
@@ -50,7 +50,7 @@ public class EnemyAttack : StateMachineBehaviour
         else
         {
             // A destroyed or cleared target ends the attack too.
-            enemy.GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f);
+            enemy.GetComponent<SpriteRenderer>().color = Color.white;
             animator.SetBool(targetIsNearHash, false);
         }
     }

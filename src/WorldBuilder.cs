@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.Serialization;
 
 /// <summary>
 /// Runs in edit mode so Reset can set up the trigger; gameplay paths check Application.isPlaying.
@@ -15,7 +16,7 @@ public class WorldBuilder : MonoBehaviour {
   Vector2 direction;
 
   [SerializeField]
-  [UnityEngine.Serialization.FormerlySerializedAsAttribute("maxInstancesBeforeRecycle")]
+  [FormerlySerializedAs("maxInstancesBeforeRecycle")]
   int maxNewInstances = 10;
 
   [SerializeField]
@@ -31,7 +32,7 @@ public class WorldBuilder : MonoBehaviour {
   BoxCollider2D trigger;
 
   [SerializeField]
-  [UnityEngine.Serialization.FormerlySerializedAsAttribute("yKillTrigger")]
+  [FormerlySerializedAs("yKillTrigger")]
   BoxCollider2D yKillCollision;
 
   List<WorldChunk> chunkPool = new List<WorldChunk>();
