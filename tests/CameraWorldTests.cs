@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>Jobs 12 and 13 on scenes of their own: the cameras, camera bounds and a streaming world.</summary>
+/// <summary>On scenes of their own: the cameras, camera bounds and a streaming world.</summary>
 public class CameraWorldTests : Play
 {
     [Fact]

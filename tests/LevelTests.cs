@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>Jobs 7 to 14 through the example's Menu and Level, as a player meets them.</summary>
+/// <summary>The game through the example's Menu and Level, as a player meets them.</summary>
 public class LevelTests : Play
 {
     static void Level(int players)

@@ -5,8 +5,8 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>Jobs 1 to 6 and 15 to 17: input, legs, body, shooting, damage, variables, the simple
-/// player and Actor, each on a small scene of its own.</summary>
+/// <summary>Input, legs, body, shooting, damage, variables, the simple player
+/// and Actor, each on a small scene of its own.</summary>
 public class PlayerTests : Play
 {
     [Fact]
@@ -174,7 +174,7 @@ public class PlayerTests : Play
         Host.Frames(10);
         Assert.Single(Object.FindObjectsOfType<BulletBehaviour>());
         Assert.Equal(body.transform.position.y - 0.5f, bullet.transform.position.y);
-        Assert.Equal(body.transform.position.x + 1.5f + 15f * 0.02f * 11, bullet.transform.position.x, 3);
+        Assert.Equal(body.transform.position.x + 1.5f + 15f * Host.FixedStep * 11, bullet.transform.position.x, 3);
         Host.Frames(10);
         Assert.True(bullet == null);
 
